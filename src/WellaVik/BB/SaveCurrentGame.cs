@@ -30,8 +30,28 @@ namespace WellaVik.BB{
             GridToJSON(GameManager._obj.cells, playerPosX);
         }
 
+        /// <summary>
+        /// Rebuilds the selected mode's grid, turn and player position from the keys that
+        /// GridToJSON wrote.
+        /// </summary>
         public void LoadSavedGame(){
-            
+            int mode = Utility._obj.modeSelected;
+            string suffix = mode == 0 ? string.Empty : "_" + mode;
+            JSONNode grid = JSON.Parse (PlayerPrefs.GetString ("GridJSON" + suffix, "{}"));
+            foreach (string key in grid.Keys) {
+                JSONNode n = grid [key];
+                string className = n ["Class"].Value;
+                GameObject prefab = className == "Cell" ? GameManager._obj.brickPrefabs [n ["PrefabIndex"].AsInt] : GameManager._obj.PickupPrefab (className);
+                GameObject obj = GameManager._obj.Spawn (prefab, n ["RowIndex"].AsInt, n ["ColIndex"].AsInt);
+                obj.transform.localPosition = new Vector3 (n ["positionX"].AsFloat, n ["positionY"].AsFloat, 0);
+                if (className == "Cell") {
+                    obj.GetComponent<Cell> ().Count = n ["Count"].AsInt;
+                } else if (className == "AddCoin") {
+                    obj.transform.GetChild (0).GetComponent<TextMesh> ().text = n ["CoinValue"].Value;
+                }
+            }
+            GameManager._obj.nTurn = PlayerPrefs.GetInt ("SavedGameHighest" + suffix);
+            Player._obj.SetPositionX (PlayerPrefs.GetFloat ("PlayerSavedPosition_" + mode));
         }
 
 
