@@ -106,6 +106,8 @@ namespace Example
 				now [Host.PathOf (text.transform)] = text.text;
 			foreach (var mesh in Host.FindAll<TextMesh> ().Where (m => Visible (m) && !Host.PathOf (m.transform).StartsWith ("Game/Grid")))
 				now [Host.PathOf (mesh.transform)] = mesh.text;
+			foreach (string empty in now.Where (p => p.Value == "").Select (p => p.Key).ToList ())
+				now.Remove (empty);
 			foreach (var pair in now.Where (p => !shown.TryGetValue (p.Key, out string old) || old != p.Value))
 				Console.WriteLine ("  " + pair.Key + ": " + pair.Value.Replace ("\n", " | "));
 			foreach (var gone in shown.Keys.Except (now.Keys))
