@@ -124,9 +124,8 @@ namespace UnityEngine
 		public static void Tap (float x, float y)
 		{
 			Input.mousePosition = new Vector3 (x, y, 0);
-			Input.down = Input.held = true;
+			Input.down = true;
 			Frame ();
-			Input.held = false;
 			Input.up = true;
 			Frame ();
 		}
@@ -182,15 +181,13 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		internal static bool down, up, held, escape;
+		internal static bool down, up, escape;
 		public static int touchCount;
 		public static Vector3 mousePosition;
 
 		public static bool GetMouseButtonDown (int button) => button == 0 && down;
 
 		public static bool GetMouseButtonUp (int button) => button == 0 && up;
-
-		public static bool GetMouseButton (int button) => button == 0 && held;
 
 		public static bool GetKeyDown (KeyCode key) => key == KeyCode.Escape && escape;
 	}
@@ -219,8 +216,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log (object message) => Console.WriteLine (message);
-
-		public static void LogWarning (object message) => Console.WriteLine ("warning: " + message);
 
 		public static void LogError (object message) => Console.WriteLine ("error: " + message);
 
@@ -296,12 +291,5 @@ namespace UnityEngine
 
 		public static void SetString (string key, string value) => Save (key, s => s.strings [key] = value);
 
-		public static bool HasKey (string key) => S.ints.ContainsKey (key) || S.floats.ContainsKey (key) || S.strings.ContainsKey (key);
-
-		public static void DeleteAll () => Save ("", s => {
-			s.ints.Clear ();
-			s.floats.Clear ();
-			s.strings.Clear ();
-		});
 	}
 }

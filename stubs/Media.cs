@@ -34,8 +34,7 @@ namespace UnityEngine
 
 	public enum TextureFormat
 	{
-		RGB24,
-		RGBA32
+		RGB24
 	}
 
 	/// <summary>Art is not rebuilt: every texture is blank.</summary>
@@ -43,7 +42,7 @@ namespace UnityEngine
 	{
 		public int width, height;
 
-		public Texture2D (int width, int height, TextureFormat format = TextureFormat.RGBA32, bool mipChain = false)
+		public Texture2D (int width, int height, TextureFormat format = TextureFormat.RGB24, bool mipChain = false)
 		{
 			this.width = width;
 			this.height = height;

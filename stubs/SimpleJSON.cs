@@ -24,8 +24,6 @@ namespace SimpleJSON
 			}
 		}
 
-		public int Count => node is JsonArray a ? a.Count : node is JsonObject o ? o.Count : 0;
-
 		/// <summary>The text of a value: a string as it is, anything else as JSON; "" where there is none.</summary>
 		public string Value => node == null ? "" : node is JsonValue v && v.TryGetValue (out string s) ? s : node.ToJsonString ();
 
@@ -62,15 +60,6 @@ namespace SimpleJSON
 		}
 
 		public void Add (string key, JSONNode value) => ((JsonObject)node) [key] = value.node?.DeepClone ();
-	}
-
-	public class JSONArray : JSONNode
-	{
-		public JSONArray () : base (new JsonArray ())
-		{
-		}
-
-		public void Add (JSONNode value) => ((JsonArray)node).Add (value.node?.DeepClone ());
 	}
 
 	public static class JSON

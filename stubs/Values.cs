@@ -65,9 +65,7 @@ namespace UnityEngine
 		public const float Deg2Rad = (float)(Math.PI / 180);
 		public static float Cos (float f) => (float)Math.Cos (f);
 		public static float Sin (float f) => (float)Math.Sin (f);
-		public static float Abs (float f) => Math.Abs (f);
 		public static int RoundToInt (float f) => (int)Math.Round (f, MidpointRounding.ToEven);
-		public static float Clamp (float v, float min, float max) => Math.Max (min, Math.Min (max, v));
 	}
 
 	public static class Random
@@ -75,7 +73,5 @@ namespace UnityEngine
 		static System.Random rng = new System.Random ();
 		public static void InitState (int seed) { rng = new System.Random (seed); }
 		public static int Range (int min, int max) => max <= min ? min : rng.Next (min, max);
-		public static float Range (float min, float max) => min + (float)rng.NextDouble () * (max - min);
-		public static float value => (float)rng.NextDouble ();
 	}
 }

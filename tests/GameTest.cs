@@ -73,8 +73,6 @@ namespace Tests
 			Run ("UIManager.AcceptTNC", "type Canvas/EnterName/nameInput Mira", "click Canvas/EnterName/submitBtn", "wait 3");
 			if (CurrentScreen == "WinnerScreen")
 				Run ("UIManager.HideWinnerList");
-			if (CurrentScreen == "PromotionPopup")
-				Run ("UIManager.PromotionNoClicked");
 			Printed ();
 		}
 

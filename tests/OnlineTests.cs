@@ -175,15 +175,18 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PromotionPopupYesOpensTheAppAndNoHidesIt ()
+		public void PromotionPopupOnTheNextTitleYesOpensTheAppAndNoHidesIt ()
 		{
+			ToIntro ();
+			Assert.False (At ("Canvas/Promotion").activeSelf);
+			Run ("UIManager.OnPlayButton", "UIManager.OnModeClicked 0", "click Canvas/HUD/pauseBtn", "click Canvas/Pause/mainMenuBtn", "click Canvas/Confirm/mainMenu/noBtn");
 			Assert.True (At ("Canvas/Promotion").activeSelf);
 			Run ("click Canvas/Promotion/yesBtn");
 			Assert.Contains ("open store page: com.example.puzzle", Printed ());
 			Assert.False (At ("Canvas/Promotion").activeSelf);
+			Assert.Equal ("IntroScreen", CurrentScreen);
 
-			AndroidNativeFunctions.installedPackages.Add ("com.example.puzzle");
-			Start ();
+			UIManager._obj.DisplayTitlecard (true);
 			Assert.False (At ("Canvas/Promotion").activeSelf);
 		}
 

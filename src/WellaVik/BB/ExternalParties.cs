@@ -157,14 +157,11 @@ namespace WellaVik.BB
 			leaderboardShareText = settings ["leaderboardShareText"].Value;
 			gamePromotionAppID = settings ["gamePromotionAppID"].Value;
 
-			// The settings may come after the title screen opened: its update alert and the
-			// promotion were waiting for them.
-			if (isTitleScreenOpen) {
-				if (!GameManager._obj.updateShown && isNewVersionAvailable && isUpdatePopupOn == 1) {
-					GameManager._obj.updateShown = true;
-					EtceteraAndroid.showAlert ("Update Available", introUpdateText, "Update", "Not Now");
-				}
-				InGamePromotion._obj.CheckForGamePromotion ();
+			// The settings may come after the title screen opened: its update alert was waiting
+			// for them.
+			if (isTitleScreenOpen && !GameManager._obj.updateShown && isNewVersionAvailable && isUpdatePopupOn == 1) {
+				GameManager._obj.updateShown = true;
+				EtceteraAndroid.showAlert ("Update Available", introUpdateText, "Update", "Not Now");
 			}
 
 			List<WinnerDetails> winners = new List<WinnerDetails> ();
