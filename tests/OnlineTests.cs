@@ -22,7 +22,7 @@ namespace Tests
 			Assert.Equal ("1. PLAYER  5,000\n2. Mira (YOU)  1,234", TextAt ("Canvas/Leaderboard/list").Replace ("\r", ""));
 
 			Run ("click Canvas/Leaderboard/shareBtn");
-			Assert.Contains ("share: Brick Breaker King: See my place on the Brick Breaker King leaderboard!", Printed ());
+			Assert.Contains ("share: Brick Breaker King: See my place on the leaderboard!", Printed ());
 			Run ("click Canvas/Leaderboard/backBtn");
 			Assert.Equal ("IntroScreen", CurrentScreen);
 			Assert.False (At ("Canvas/Leaderboard").activeSelf);
@@ -153,7 +153,7 @@ namespace Tests
 			ToIntro ();
 			Run ("click Canvas/TitleCard/shareBtn", "click Canvas/TitleCard/rateBtn", "click Canvas/TitleCard/fbBtn", "click Canvas/TitleCard/tncBtn");
 			string printed = Printed ();
-			Assert.Contains ("share: Brick Breaker King: Play Brick Breaker King with me! [1080x1920 image]", printed);
+			Assert.Contains ("share: Brick Breaker King: Break bricks with me! [1080x1920 image]", printed);
 			Assert.Contains ("open store page: com.example.brickgame", printed);
 			Assert.Contains ("open url: " + Example.Scene.Server.BaseAddress + "social", printed);
 			Assert.Contains ("open url: " + Example.Scene.Server.BaseAddress + "terms", printed);

@@ -23,14 +23,16 @@ namespace WellaVik.BB
 			_obj = this;
 		}
 
-		string EntryLink ()
+		/// <summary>
+		/// Posts this device's ID and the selected mode, with one more field that says what is asked.
+		/// </summary>
+		WWW Post (string key, int value)
 		{
-			return ServerRequest._obj.baseAddress + ServerRequest._obj.updateEntryLink_android;
-		}
-
-		WWW Post (JSONObject json)
-		{
-			return new WWW (EntryLink (), Encoding.ASCII.GetBytes (json.ToString ()));
+			JSONObject json = new JSONObject ();
+			json.Add ("uid", SystemInfo.deviceUniqueIdentifier);
+			json.Add ("mode", Utility._obj.modeSelected);
+			json.Add (key, value);
+			return new WWW (ServerRequest._obj.baseAddress + ServerRequest._obj.updateEntryLink_android, Encoding.ASCII.GetBytes (json.ToString ()));
 		}
 
 		public void DJ_SubmitScore ()
@@ -40,11 +42,7 @@ namespace WellaVik.BB
 
 		IEnumerator SubmitScore ()
 		{
-			JSONObject json = new JSONObject ();
-			json.Add ("uid", SystemInfo.deviceUniqueIdentifier);
-			json.Add ("mode", Utility._obj.modeSelected);
-			json.Add ("highscore", GameManager._obj.BestScore ());
-			WWW request = Post (json);
+			WWW request = Post ("highscore", GameManager._obj.BestScore ());
 			yield return request;
 			if (request.error != null) {
 				ExternalParties._obj.LogEvents ("Score Not Submitted: " + request.error);
@@ -73,11 +71,7 @@ namespace WellaVik.BB
 
 		IEnumerator LoadLeaderboard ()
 		{
-			JSONObject json = new JSONObject ();
-			json.Add ("uid", SystemInfo.deviceUniqueIdentifier);
-			json.Add ("mode", Utility._obj.modeSelected);
-			json.Add ("list", 1);
-			WWW request = Post (json);
+			WWW request = Post ("list", 1);
 			yield return request;
 			if (request.error != null) {
 				ExternalParties._obj.ShowToastMessage ("Leaderboard Not Available");
