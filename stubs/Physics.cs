@@ -53,11 +53,12 @@ namespace UnityEngine
 				if (!body.destroyed && body.gameObject.activeInHierarchy)
 					body.transform.position += (Vector3)(body.velocity * dt);
 			var colliders = Host.FindAll<Collider2D> ().Where (c => c.Active).ToList ();
+			bool[] moves = colliders.Select (c => c.GetComponent<Rigidbody2D> () != null).ToArray ();
 			var now = new HashSet<(Collider2D, Collider2D)> ();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++) {
 					Collider2D a = colliders [i], b = colliders [j];
-					if (a.GetComponent<Rigidbody2D> () == null && b.GetComponent<Rigidbody2D> () == null)
+					if (!moves [i] && !moves [j])
 						continue;
 					if (Overlap (a.Box, b.Box))
 						now.Add ((a, b));

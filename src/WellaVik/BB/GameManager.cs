@@ -89,7 +89,10 @@ namespace WellaVik.BB
 			UIManager._obj.MainMenuButtonClicked += LeaveToMainMenu;
 		}
 
-		static string Suffix (int mode)
+		/// <summary>
+		/// Mode 0's grid and turn keys have no suffix; the others end in "_<mode>".
+		/// </summary>
+		public static string Suffix (int mode)
 		{
 			return mode == 0 ? string.Empty : "_" + mode;
 		}

@@ -36,7 +36,7 @@ namespace WellaVik.BB{
         /// </summary>
         public void LoadSavedGame(){
             int mode = Utility._obj.modeSelected;
-            string suffix = mode == 0 ? string.Empty : "_" + mode;
+            string suffix = GameManager.Suffix (mode);
             JSONNode grid = JSON.Parse (PlayerPrefs.GetString ("GridJSON" + suffix, "{}"));
             foreach (string key in grid.Keys) {
                 JSONNode n = grid [key];
