@@ -202,7 +202,6 @@ namespace Example
 		{
 			foreach (string screen in new[] { "UpdateScreen", "GameOver", "ModeSelection", "CoinStore", "MoreGames", "TNC", "Winners", "HUD" })
 				Make ("Canvas/" + screen, false);
-			Label ("Canvas/TitleCard/title", "BRICK BREAKER KING");
 			Btn ("Canvas/TitleCard/playBtn", () => UI.OnPlayButton ());
 			Btn ("Canvas/TitleCard/soundBtn", () => UI.OnSoundButton ());
 			Btn ("Canvas/TitleCard/instructionBtn", () => UI.OnInstructionButton ());
@@ -260,7 +259,7 @@ namespace Example
 			Make ("Canvas/MoreGames/ScrollView/Viewport/MoreGameList");
 			Btn ("Canvas/MoreGames/backBtn", () => UI.HideMoreGamesList ());
 
-			foreach (string text in new[] { "currentScore", "bestScore", "coins", "earnCoins" })
+			foreach (string text in new[] { "currentScore", "bestScore", "coins", "earnCoinsBtn/earnCoins" })
 				Label ("Canvas/GameOver/" + text);
 			Btn ("Canvas/GameOver/replayBtn", () => UI.OnReplayButton ());
 			Btn ("Canvas/GameOver/mainMenuBtn", () => UI.OnMainMenuButton ());
@@ -321,7 +320,7 @@ namespace Example
 				Set (ui, field, Make ("Canvas/" + path).transform);
 			foreach (var (field, path) in new[] {
 				("gameOverCurrentScore", "GameOver/currentScore"), ("gameOverBestScore", "GameOver/bestScore"), ("gameOverCoins", "GameOver/coins"),
-				("gameOverEarnCoins", "GameOver/earnCoins"), ("CoinText", "CoinStore/Container/coins"), ("hudCurrentScore", "HUD/scoreBlock/score"),
+				("gameOverEarnCoins", "GameOver/earnCoinsBtn/earnCoins"), ("CoinText", "CoinStore/Container/coins"), ("hudCurrentScore", "HUD/scoreBlock/score"),
 				("hudBestScore", "HUD/bestBlock/best"), ("hudCoins", "HUD/coinBlock/coins"), ("hudCurrentTopper", "HUD/topper")
 			})
 				Set (ui, field, Add<Text> ("Canvas/" + path));

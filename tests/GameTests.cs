@@ -122,9 +122,20 @@ namespace Tests
 			Assert.True (At ("Canvas/Confirm/reset").activeInHierarchy);
 			Run ("click Canvas/Confirm/reset/noBtn");
 			Assert.Equal (3, Gm.nTurn);
-			Run ("click Canvas/Pause/restartBtn", "click Canvas/Confirm/reset/yesBtn");
+			// A restart while balls fly: the new game's first turn ends where its own ball landed.
+			Run ("click Canvas/Pause/resumeBtn");
+			Player._obj.ballCount = 5;
+			Run ("tap 100 1000", "wait 1.5", "click Canvas/HUD/pauseBtn", "click Canvas/Pause/restartBtn", "click Canvas/Confirm/reset/yesBtn");
 			Assert.Equal (1, Gm.nTurn);
 			Assert.Equal ("GameScreen", CurrentScreen);
+			Run ("tap 1000 1000");
+			float landed = 0;
+			while (Player._obj.balls.Count > 0) {
+				landed = Player._obj.balls [0].transform.position.x;
+				Host.Frame ();
+			}
+			Host.Run (0.5f);
+			Assert.Equal (landed, Player._obj.transform.position.x, 0.5);
 		}
 
 		[Fact]
@@ -217,7 +228,7 @@ namespace Tests
 			Host.Run (0.5f);
 			Assert.Equal ("2", TextAt ("Canvas/GameOver/currentScore"));
 			Assert.Equal ("BEST : 2", TextAt ("Canvas/GameOver/bestScore"));
-			Assert.Equal ("WIN 25", TextAt ("Canvas/GameOver/earnCoins"));
+			Assert.Equal ("WIN 25", TextAt ("Canvas/GameOver/earnCoinsBtn/earnCoins"));
 			Assert.Equal (2, PlayerPrefs.GetInt ("BestScore_0"));
 			Assert.Equal (0, Example.Scene.Server.CoinsOf (SystemInfo.deviceUniqueIdentifier));
 			Run ("click Canvas/GameOver/leaderboardBtn");

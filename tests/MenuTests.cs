@@ -39,6 +39,9 @@ namespace Tests
 		{
 			Assert.True (GameManager._obj.isFreshLogin);
 			Assert.True (At ("Canvas/EnterName").activeSelf);
+			Run ("key escape", "UIManager.AcceptTNC", "wait 3");
+			Assert.False (At ("Canvas/Exit").activeSelf);
+			Assert.Equal ("EnterNameScreen", CurrentScreen);
 
 			Run ("click Canvas/EnterName/submitBtn");
 			Assert.Contains ("toast: Please Enter Your Name", Printed ());

@@ -22,7 +22,7 @@ namespace Tests
 			Assert.Equal ("1. PLAYER  5,000\n2. Mira (YOU)  1,234", TextAt ("Canvas/Leaderboard/list").Replace ("\r", ""));
 
 			Run ("click Canvas/Leaderboard/shareBtn");
-			Assert.Contains ("share: Brick Breaker King: See my place on the leaderboard!", Printed ());
+			Assert.Matches ("share: .+: See my place on the leaderboard!", Printed ());
 			Run ("click Canvas/Leaderboard/backBtn");
 			Assert.Equal ("IntroScreen", CurrentScreen);
 			Assert.False (At ("Canvas/Leaderboard").activeSelf);
@@ -79,6 +79,9 @@ namespace Tests
 			Run ("click Canvas/CoinStore/Container/coinStripes/purchaseStripe_8");
 			Assert.Contains ("toast: Video not available", Printed ());
 			Assert.Equal (50, Utils.GetCoins ());
+
+			Start ();
+			Assert.Equal ("50", TextAt ("Canvas/CoinStore/Container/coins"));
 		}
 
 		[Fact]
@@ -153,7 +156,7 @@ namespace Tests
 			ToIntro ();
 			Run ("click Canvas/TitleCard/shareBtn", "click Canvas/TitleCard/rateBtn", "click Canvas/TitleCard/fbBtn", "click Canvas/TitleCard/tncBtn");
 			string printed = Printed ();
-			Assert.Contains ("share: Brick Breaker King: Break bricks with me! [1080x1920 image]", printed);
+			Assert.Matches (@"share: .+: Break bricks with me! \[1080x1920 image\]", printed);
 			Assert.Contains ("open store page: com.example.brickgame", printed);
 			Assert.Contains ("open url: " + Example.Scene.Server.BaseAddress + "social", printed);
 			Assert.Contains ("open url: " + Example.Scene.Server.BaseAddress + "terms", printed);
@@ -180,13 +183,18 @@ namespace Tests
 			ToIntro ();
 			Assert.False (At ("Canvas/Promotion").activeSelf);
 			Run ("UIManager.OnPlayButton", "UIManager.OnModeClicked 0", "click Canvas/HUD/pauseBtn", "click Canvas/Pause/mainMenuBtn", "click Canvas/Confirm/mainMenu/noBtn");
-			Assert.True (At ("Canvas/Promotion").activeSelf);
+			Assert.Equal ("PromotionPopup", CurrentScreen);
+			Run ("key escape");
+			Assert.False (At ("Canvas/Promotion").activeSelf);
+			Assert.False (At ("Canvas/Exit").activeSelf);
+			Assert.Equal ("IntroScreen", CurrentScreen);
+			UIManager._obj.DisplayTitlecard (true);
+			Assert.False (At ("Canvas/Promotion").activeSelf);
+
+			Start ();
+			UIManager._obj.DisplayTitlecard (true);
 			Run ("click Canvas/Promotion/yesBtn");
 			Assert.Contains ("open store page: com.example.puzzle", Printed ());
-			Assert.False (At ("Canvas/Promotion").activeSelf);
-			Assert.Equal ("IntroScreen", CurrentScreen);
-
-			UIManager._obj.DisplayTitlecard (true);
 			Assert.False (At ("Canvas/Promotion").activeSelf);
 		}
 

@@ -87,6 +87,7 @@ namespace WellaVik.BB
 			UIManager._obj.PlayButtonClicked += StartGame;
 			UIManager._obj.ReplayButtonClicked += ReplayGame;
 			UIManager._obj.MainMenuButtonClicked += LeaveToMainMenu;
+			UIManager._obj.ShowCurrentCoins ();
 		}
 
 		/// <summary>
@@ -178,6 +179,7 @@ namespace WellaVik.BB
 			cells.Clear ();
 			EndDestroyableObj.Clear ();
 			pendingBalls = 0;
+			isFirstLanded = false;
 		}
 
 		void UpdateHUD ()

@@ -26,8 +26,16 @@ namespace WellaVik.BB
 			}
 			isShown = true;
 			promotionPopup.SetActive (true);
-			screenBefore = Utility._obj.currentScreen;
-			Utility._obj.currentScreen = "PromotionPopup";
+			// The title display sets its own screen after checking for the promotion.
+			Invoke ("TakeScreen", 0f);
+		}
+
+		void TakeScreen ()
+		{
+			if (promotionPopup.activeSelf) {
+				screenBefore = Utility._obj.currentScreen;
+				Utility._obj.currentScreen = "PromotionPopup";
+			}
 		}
 
 		public void HideGamePromotion ()

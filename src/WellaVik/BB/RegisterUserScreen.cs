@@ -39,7 +39,15 @@ namespace WellaVik.BB
 		void ShowEnterNameScreen ()
 		{
 			enterNameScreen.SetActive (true);
-			Utility._obj.currentScreen = "EnterNameScreen";
+			// The title display sets its own screen after asking for this one.
+			Invoke ("TakeScreen", 0f);
+		}
+
+		void TakeScreen ()
+		{
+			if (enterNameScreen.activeSelf) {
+				Utility._obj.currentScreen = "EnterNameScreen";
+			}
 		}
 
 		/// <summary>
