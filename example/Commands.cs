@@ -63,7 +63,7 @@ namespace Example
 			Button button = obj.GetComponent<Button> ();
 			if (toggle != null)
 				toggle.isOn = !toggle.isOn;
-			else if (!obj.activeInHierarchy || !button.interactable)
+			else if (!Visible (obj.transform) || !button.interactable)
 				Console.WriteLine ("(" + obj.name + " can't be pressed now)");
 			else {
 				bool fades = obj.GetComponent<CanvasGroup> () != null && ButtonEvents._obj;

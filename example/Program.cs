@@ -16,11 +16,18 @@ namespace Example
 					data = args [++i];
 				else if (args [i] == "--app-version")
 					version = args [++i];
+				else if (args [i] == "--screen") {
+					string[] size = args [++i].Split ('x');
+					Screen.width = int.Parse (size [0]);
+					Screen.height = int.Parse (size [1]);
+				}
 			}
 			if (Array.IndexOf (args, "--fresh") >= 0 && Directory.Exists (data))
 				Directory.Delete (data, true);
 			Scene.Build (data, version);
 			Console.WriteLine ("game server stand-in at " + Scene.Server.BaseAddress + "; saved data in " + data);
+			var display = WellaVik.BB.ExternalParties._obj;
+			Console.WriteLine ("screen " + Screen.width + " x " + Screen.height + (display.iPad ? ": iPad layout" : display._isInfinityDisplay ? ": tall-screen layout" : ""));
 			Console.WriteLine (Commands.Help);
 			Host.Run (0.5f);
 			Commands.Report ();

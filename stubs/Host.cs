@@ -136,17 +136,29 @@ namespace UnityEngine
 			Frame ();
 		}
 
-		/// <summary>The active or inactive object at a path of names from a root object, as "Canvas/TitleCard/playBtn".</summary>
+		/// <summary>The active or inactive object at a path of names from a root object, as "Canvas/TitleCard/playBtn";
+		/// a name that several children share takes its position among them, as "AppList/AppStripe(Clone)#2".</summary>
 		public static GameObject Find (string path)
 		{
 			string[] names = path.Split ('/');
 			Transform t = GameObject.all.FirstOrDefault (g => g.transform.parent == null && g.name == names [0])?.transform;
-			for (int i = 1; i < names.Length && t != null; i++)
-				t = t.Find (names [i]);
+			for (int i = 1; i < names.Length && t != null; i++) {
+				string[] name = names [i].Split ('#');
+				t = name.Length == 1 ? t.Find (name [0]) : Named (t, name [0]).ElementAtOrDefault (int.Parse (name [1]) - 1);
+			}
 			return t?.gameObject;
 		}
 
-		public static string PathOf (Transform t) => t.parent == null ? t.name : PathOf (t.parent) + "/" + t.name;
+		public static string PathOf (Transform t)
+		{
+			if (t.parent == null)
+				return t.name;
+			var same = Named (t.parent, t.name).ToList ();
+			return PathOf (t.parent) + "/" + t.name + (same.Count > 1 ? "#" + (same.IndexOf (t) + 1) : "");
+		}
+
+		static IEnumerable<Transform> Named (Transform parent, string name) =>
+			Enumerable.Range (0, parent.childCount).Select (parent.GetChild).Where (c => c.name == name);
 
 		public static IEnumerable<T> FindAll<T> () where T : class =>
 			GameObject.all.ToList ().SelectMany (g => g.components).OfType<T> ();
