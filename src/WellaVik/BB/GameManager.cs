@@ -238,11 +238,8 @@ namespace WellaVik.BB
 				obj.GetComponent<AddHorizontalLaser> ().OnCollision += p => HitBricks (c => c.rowIndex == p.rowIndex);
 			} else if (obj.GetComponent<AddVerticalLaser> ()) {
 				obj.GetComponent<AddVerticalLaser> ().OnCollision += p => HitBricks (c => c.colIndex == p.colIndex);
-			} else if (obj.GetComponent<AddDoubleBall> ()) {
-				obj.GetComponent<AddDoubleBall> ().OnCollision += p => { };
-			} else if (obj.GetComponent<AddDoubleBounce> ()) {
-				obj.GetComponent<AddDoubleBounce> ().OnCollision += p => { };
 			} else if (obj.GetComponent<AddRedirection> ()) {
+				// The redirection and the skull play their sound only for a listener.
 				obj.GetComponent<AddRedirection> ().OnCollision += p => { };
 			} else if (obj.GetComponent<AddSkull> ()) {
 				obj.GetComponent<AddSkull> ().OnCollision += p => { };
