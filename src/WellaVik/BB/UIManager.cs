@@ -1599,6 +1599,9 @@ namespace WellaVik.BB
             tex.Apply();
 
             completionHandler(tex);
+
+            // destroy the texture once the share has it:
+            Destroy(tex);
         }
 
         public void OnLeaderboardButton()
