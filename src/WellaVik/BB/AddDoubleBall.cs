@@ -22,7 +22,7 @@ namespace WellaVik.BB
 	
 		private void OnTriggerEnter2D (Collider2D other)
 		{
-			if (other.tag == "Ball") {
+			if (other.tag == Constants.BALL_TAG) {
 				// Balls flagged isTempBall spawn nothing here, but the callback still fires for
 				// them.
 				if (!other.GetComponent<Ball> ().isTempBall) {

@@ -128,7 +128,7 @@ namespace WellaVik.BB
 					MoveBall (Direction);
 				}
 			
-				if (hit.collider.tag == "Floor") {
+				if (hit.collider.tag == Constants.FLOOR_TAG) {
 					return;
 				}
 

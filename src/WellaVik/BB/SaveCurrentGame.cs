@@ -71,10 +71,10 @@ namespace WellaVik.BB{
             // Names are matched with the "(Clone)" suffix that Unity adds to instantiated prefabs.
             // Pickables with any other name are skipped.
             foreach (Transform c in obj) {
-                if (c.tag == "Hitable") {
+                if (c.tag == Constants.HITABLE_TAG) {
                     hitableCount++;
                     jsonString.Add (listIndex.ToString (), Add_CellObject (listIndex, c.GetComponent<Cell> ()));
-                } else if (c.tag == "Pickable") {
+                } else if (c.tag == Constants.PICKABLE_TAG) {
                     pickState++;
                     switch (c.name) {
                     case "AddCoin(Clone)":
@@ -84,7 +84,7 @@ namespace WellaVik.BB{
                         jsonString.Add (listIndex.ToString (), Add_BallObject(listIndex, c.GetComponent<AddBall>()));
                         break;
                     }
-                } else if (c.tag == "EndPickable") {
+                } else if (c.tag == Constants.ENDPICKABLE_TAG) {
                     endState++;
                     switch (c.name) {
                     case "AddDoubleBall(Clone)":
