@@ -10,7 +10,7 @@ public static class AspectRatio
 	{
 		// Smallest i making ratio*i whole to two decimals. For 1920x1080 the ratio is 1.7778 and
 		// i=9 gives 16.00, so (16, 9).
-		float ratio = (float)Screen.width / (float)Screen.height;
+		float ratio = (float)Screen.width / Screen.height;
 		
 		int i = 0;
 		do {
@@ -27,7 +27,7 @@ public static class AspectRatio
 	/// </summary>
 	public static Vector2 GetAspectRatio (int x, int y)
 	{
-		float ratio = (float)x / (float)y;
+		float ratio = (float)x / y;
 		
 		int i = 0;
 		do {
@@ -51,7 +51,7 @@ public static class AspectRatio
 
 	public static Vector2 GetAspectRatio (int x, int y, bool debug)
 	{
-		float ratio = (float)x / (float)y;
+		float ratio = (float)x / y;
 		
 		int i = 0;
 		do {
@@ -81,7 +81,7 @@ public static class AspectRatio
 	/// </summary>
 	public static float GetAspectRatioAsFloat ()
 	{
-		float ratio = (float)Screen.width / (float)Screen.height;
+		float ratio = (float)Screen.width / Screen.height;
 
 		int i = 0;
 		do {
@@ -95,7 +95,7 @@ public static class AspectRatio
 
 	public static float GetAspectRatioAsFloat (int x, int y)
 	{
-		float ratio = (float)x / (float)y;
+		float ratio = (float)x / y;
 		
 		int i = 0;
 		do {
@@ -122,7 +122,7 @@ public static class AspectRatio
 
 	public static float GetAspectRatioAsFloat (int x, int y, bool debug)
 	{
-		float ratio = (float)x / (float)y;
+		float ratio = (float)x / y;
 		int i = 0;
 		do {
 			i++;

@@ -29,8 +29,8 @@ namespace WellaVik.BB
 					SoundManager._obj.PlayDoubleBallSound ();
 					// Int Random.Range yields 30..149 degrees, where sine is positive, so the
 					// added ball always starts upward.
-					Vector3 Direction = (Vector3)DegreeToVector2 (UnityEngine.Random.Range (30, 150));
-					Player._obj.AddBall (other.transform.position, Direction);
+					Vector3 direction = DegreeToVector2 (UnityEngine.Random.Range (30, 150));
+					Player._obj.AddBall (other.transform.position, direction);
 				}
 
 				if (OnCollision != null) { 

@@ -26,7 +26,7 @@ namespace WellaVik.BB
 			
 				// Applies even with no listener. Int Random.Range gives 30..149 degrees, always an
 				// upward heading.
-				other.GetComponent<Ball> ().Direction = (Vector3)DegreeToVector2 (UnityEngine.Random.Range (30, 150));
+				other.GetComponent<Ball> ().Direction = DegreeToVector2 (UnityEngine.Random.Range (30, 150));
 
 				// The new Direction takes effect only once MoveBall writes it into the rigidbody
 				// velocity.

@@ -78,7 +78,7 @@ namespace WellaVik.BB
 			}
 			// Looks 1.2 frames of travel ahead, ignoring layer 8, so walls and bricks are handled
 			// before the physics step carries the ball past them.
-			RaycastHit2D hit = Physics2D.Raycast ((Vector2)transform.position, Direction, (Speed * Time.deltaTime) * 1.2F, ~(1 << 8));
+			RaycastHit2D hit = Physics2D.Raycast (transform.position, Direction, (Speed * Time.deltaTime) * 1.2F, ~(1 << 8));
 			if (hit) {
 				if (hit.collider.tag != Constants.HITABLE_TAG && hit.collider.tag != Constants.BALL_TAG && hit.collider.tag != Constants.ENDPICKABLE_TAG && hit.collider.tag != Constants.PICKABLE_TAG) {
 				}

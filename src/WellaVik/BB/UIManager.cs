@@ -198,7 +198,7 @@ namespace WellaVik.BB
             {
                 //Instantiate the winner Stripe prefab
                 GameObject winner_stripe = Instantiate(WinnerStripe, new Vector3(0f, 0f, 0f),
-                    Quaternion.identity) as GameObject;
+                    Quaternion.identity);
 
                 winner_stripe.transform.SetParent(WinnerListContainer.transform);
 
@@ -944,7 +944,7 @@ namespace WellaVik.BB
                 {
                     //Instantiate the app stripe prefab
                     GameObject app_stripe = Instantiate(AppStripe, new Vector3(0f, 0f, 0f),
-                        Quaternion.identity) as GameObject;
+                        Quaternion.identity);
 
                     app_stripe.transform.SetParent(AppStripeParent.transform);
                             
@@ -1015,7 +1015,7 @@ namespace WellaVik.BB
                 GameObject AppInstallIconContainer = coinPurchaseScreen.Find("AppInstallScreen").Find("AppInstallProgress").Find("appIconList").Find("InstallAppIconScroller").Find("Viewport").Find("Content").gameObject;
 
                 GameObject instApp = Instantiate(appInstallIcon, new Vector3(0f, 0f, 0f),
-                        Quaternion.identity) as GameObject;
+                        Quaternion.identity);
 
                 // The icon is named after the package, which lets CheckIsAppInstalled find and
                 // remove it after the reward.
@@ -1481,7 +1481,7 @@ namespace WellaVik.BB
             {
                 //Instantiate the more game Stripe prefab
                 GameObject app_stripe = Instantiate(moreGameStripe, new Vector3(0f, 0f, 0f),
-                    Quaternion.identity) as GameObject;
+                    Quaternion.identity);
 
                 app_stripe.transform.SetParent(MoreGameListContainer.transform);
 
