@@ -18,8 +18,7 @@ public static class AspectRatio
 		} while(System.Math.Round ((ratio * i), 2) != Mathf.RoundToInt (ratio * i));
 		// x equals a whole number once the loop exits, so the result is (width part, height part)
 		// in lowest terms.
-		Vector2 a = new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
-		return a;
+		return new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
 	}
 
 	/// <summary>
@@ -33,8 +32,7 @@ public static class AspectRatio
 		do {
 			i++;
 		} while(System.Math.Round ((ratio * i), 2) != Mathf.RoundToInt (ratio * i));
-		Vector2 a = new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
-		return a;
+		return new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
 	}
 
 	public static Vector2 GetAspectRatio (Vector2 xy)
@@ -44,8 +42,7 @@ public static class AspectRatio
 		do {
 			i++;
 		} while(System.Math.Round ((ratio * i), 2) != Mathf.RoundToInt (ratio * i));
-		Vector2 a = new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
-		return a;
+		return new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
 
 	}
 
@@ -57,9 +54,7 @@ public static class AspectRatio
 		do {
 			i++;
 		} while(System.Math.Round ((ratio * i), 2) != Mathf.RoundToInt (ratio * i));
-		Vector2 a = new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
-		
-		return a;
+		return new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
 	}
 	
 	public static Vector2 GetAspectRatio (Vector2 xy, bool debug)
@@ -69,9 +64,7 @@ public static class AspectRatio
 		do {
 			i++;
 		} while(System.Math.Round ((ratio * i), 2) != Mathf.RoundToInt (ratio * i));
-		Vector2 a = new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
-		
-		return a;
+		return new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
 		
 	}
 
@@ -88,9 +81,7 @@ public static class AspectRatio
 			i++;
 		} while(System.Math.Round ((ratio * i), 2) != Mathf.RoundToInt (ratio * i));
 		Vector2 a = new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
-		float result = a.x / a.y;
-		
-		return result;
+		return a.x / a.y;
 	}
 
 	public static float GetAspectRatioAsFloat (int x, int y)
@@ -102,9 +93,7 @@ public static class AspectRatio
 			i++;
 		} while(System.Math.Round ((ratio * i), 2) != Mathf.RoundToInt (ratio * i));
 		Vector2 a = new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
-		float result = a.x / a.y;
-		
-		return result;
+		return a.x / a.y;
 	}
 	
 	public static float GetAspectRatioAsFloat (Vector2 xy)
@@ -115,9 +104,7 @@ public static class AspectRatio
 			i++;
 		} while(System.Math.Round ((ratio * i), 2) != Mathf.RoundToInt (ratio * i));
 		Vector2 a = new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
-		float result = a.x / a.y;
-		
-		return result;
+		return a.x / a.y;
 	}
 
 	public static float GetAspectRatioAsFloat (int x, int y, bool debug)
@@ -128,8 +115,7 @@ public static class AspectRatio
 			i++;
 		} while(System.Math.Round ((ratio * i), 2) != Mathf.RoundToInt (ratio * i));
 		Vector2 a = new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
-		float result = a.x / a.y;
-		return result;
+		return a.x / a.y;
 	}
 
 	public static float GetAspectRatioAsFloat (Vector2 xy, bool debug)
@@ -140,8 +126,6 @@ public static class AspectRatio
 			i++;
 		} while(System.Math.Round ((ratio * i), 2) != Mathf.RoundToInt (ratio * i));
 		Vector2 a = new Vector2 ((float)System.Math.Round ((ratio * i), 2), i);
-		float result = a.x / a.y;
-		
-		return result;
+		return a.x / a.y;
 	}
 }

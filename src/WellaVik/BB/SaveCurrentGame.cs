@@ -61,10 +61,6 @@ namespace WellaVik.BB{
         /// [Hitable, untagged, AddCoin] gives keys "0" and "2".
         /// </summary>
         void GridToJSON(List<Transform> obj,float playerPosX){
-            string jsonStr = string.Empty;
-            int hitableCount = 0;
-            int pickState = 0;
-            int endState = 0;
             int listIndex = 0;
             jsonString = new JSONObject ();
 
@@ -72,10 +68,8 @@ namespace WellaVik.BB{
             // Pickables with any other name are skipped.
             foreach (Transform c in obj) {
                 if (c.tag == Constants.HITABLE_TAG) {
-                    hitableCount++;
                     jsonString.Add (listIndex.ToString (), Add_CellObject (listIndex, c.GetComponent<Cell> ()));
                 } else if (c.tag == Constants.PICKABLE_TAG) {
-                    pickState++;
                     switch (c.name) {
                     case "AddCoin(Clone)":
                         jsonString.Add (listIndex.ToString (), Add_CoinObject(listIndex, c.GetComponent<AddCoin> ()));
@@ -85,7 +79,6 @@ namespace WellaVik.BB{
                         break;
                     }
                 } else if (c.tag == Constants.ENDPICKABLE_TAG) {
-                    endState++;
                     switch (c.name) {
                     case "AddDoubleBall(Clone)":
                         jsonString.Add (listIndex.ToString (), Add_DoubleBallObject (listIndex, c.GetComponent<AddDoubleBall> ()));
@@ -134,9 +127,7 @@ namespace WellaVik.BB{
         /// Returns the grid built by the most recent GridToJSON call.
         /// </summary>
         string JsonToCells(){
-            string jsonStr = string.Empty;
-            jsonStr = jsonString.ToString ();
-            return jsonStr;
+            return jsonString.ToString ();
         }
 
         #region Serialize to Json

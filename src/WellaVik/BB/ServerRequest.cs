@@ -47,15 +47,13 @@ namespace WellaVik.BB{
         /// characters outside ASCII into '?'.
         /// </summary>
         IEnumerator UpdateName(){
-            string _link = updateEntryLink;
-
             JSONObject jsonString = new JSONObject();
             jsonString.Add("uid", SystemInfo.deviceUniqueIdentifier);
             jsonString.Add("pName", PlayerPrefs.GetString("m_pname"));
 
             byte[] pData = System.Text.Encoding.ASCII.GetBytes(jsonString.ToString());
 
-            WWW request= new WWW(_link, pData );
+            WWW request= new WWW(updateEntryLink, pData );
             yield return request;
 
             // On error the flag is left as it was. This is the only place it is set true.
@@ -70,14 +68,13 @@ namespace WellaVik.BB{
         }
 
         IEnumerator UpdateCoins(){
-            string _link = updateEntryLink;
             JSONObject jsonString = new JSONObject();
             jsonString.Add("uid", SystemInfo.deviceUniqueIdentifier);
             jsonString.Add("pCoins", Utils.GetCoins());
 
             byte[] pData = System.Text.Encoding.ASCII.GetBytes(jsonString.ToString());
 
-            WWW request= new WWW(_link, pData );
+            WWW request= new WWW(updateEntryLink, pData );
             yield return request;
 
             if(request.error != null){
@@ -95,14 +92,13 @@ namespace WellaVik.BB{
         /// Sends the selected mode and reads only the first entry of the "topper" array.
         /// </summary>
         IEnumerator GetTopper(){
-            string _link = updateEntryLink;
             JSONObject jsonString = new JSONObject();
             jsonString.Add("uid", SystemInfo.deviceUniqueIdentifier);
             jsonString.Add("mode", Utility._obj.modeSelected);
 
             byte[] pData = System.Text.Encoding.ASCII.GetBytes(jsonString.ToString());
 
-            WWW request= new WWW(_link, pData );
+            WWW request= new WWW(updateEntryLink, pData );
             yield return request;
 
             if(request.error != null){

@@ -284,9 +284,7 @@ namespace WellaVik.BB
             isTncOn = false;
 
             // An unset key reads as 0, so the first acceptance stores 1.
-            int tncShowCount = PlayerPrefs.GetInt("ShowTNC");
-            int nextCount = tncShowCount + 1;
-            PlayerPrefs.SetInt("ShowTNC", nextCount);
+            PlayerPrefs.SetInt("ShowTNC", PlayerPrefs.GetInt("ShowTNC") + 1);
             HideTNC();
 
             // Polls every 2 seconds after a 1 second delay. CheckForWinnerList cancels this repeat
@@ -605,9 +603,7 @@ namespace WellaVik.BB
 
         public bool IsEnoughCoins()
         {
-            bool isEnoughCoins = false;
-
-            return isEnoughCoins;
+            return false;
         }
 
         public void SetCoinsForSelectedMode()
