@@ -7,7 +7,7 @@ namespace WellaVik.BB{
 
         public static SaveCurrentGame _obj;
 
-        JSONObject jsonString;
+        JSONObject gridJson;
 
         void Awake()
         {
@@ -60,43 +60,43 @@ namespace WellaVik.BB{
         /// every object, including ones not written. So the keys can have gaps. For example,
         /// [Hitable, untagged, AddCoin] gives keys "0" and "2".
         /// </summary>
-        void GridToJSON(List<Transform> obj,float playerPosX){
+        void GridToJSON(List<Transform> cells,float playerPosX){
             int listIndex = 0;
-            jsonString = new JSONObject ();
+            gridJson = new JSONObject ();
 
             // Names are matched with the "(Clone)" suffix that Unity adds to instantiated prefabs.
             // Pickables with any other name are skipped.
-            foreach (Transform c in obj) {
+            foreach (Transform c in cells) {
                 if (c.tag == Constants.HITABLE_TAG) {
-                    jsonString.Add (listIndex.ToString (), Add_CellObject (listIndex, c.GetComponent<Cell> ()));
+                    gridJson.Add (listIndex.ToString (), Add_CellObject (listIndex, c.GetComponent<Cell> ()));
                 } else if (c.tag == Constants.PICKABLE_TAG) {
                     switch (c.name) {
                     case "AddCoin(Clone)":
-                        jsonString.Add (listIndex.ToString (), Add_CoinObject(listIndex, c.GetComponent<AddCoin> ()));
+                        gridJson.Add (listIndex.ToString (), Add_CoinObject(listIndex, c.GetComponent<AddCoin> ()));
                         break;
                     case "AddBall(Clone)":
-                        jsonString.Add (listIndex.ToString (), Add_BallObject(listIndex, c.GetComponent<AddBall>()));
+                        gridJson.Add (listIndex.ToString (), Add_BallObject(listIndex, c.GetComponent<AddBall>()));
                         break;
                     }
                 } else if (c.tag == Constants.ENDPICKABLE_TAG) {
                     switch (c.name) {
                     case "AddDoubleBall(Clone)":
-                        jsonString.Add (listIndex.ToString (), Add_DoubleBallObject (listIndex, c.GetComponent<AddDoubleBall> ()));
+                        gridJson.Add (listIndex.ToString (), Add_DoubleBallObject (listIndex, c.GetComponent<AddDoubleBall> ()));
                         break;
                     case "AddDoubleBounce(Clone)":
-                        jsonString.Add (listIndex.ToString (), Add_DoubleBounceObject (listIndex, c.GetComponent<AddDoubleBounce> ()));
+                        gridJson.Add (listIndex.ToString (), Add_DoubleBounceObject (listIndex, c.GetComponent<AddDoubleBounce> ()));
                         break;
                     case "AddHorizontalLaser(Clone)":
-                        jsonString.Add (listIndex.ToString (), Add_HorizontalLaserObject(listIndex, c.GetComponent<AddHorizontalLaser> ()));
+                        gridJson.Add (listIndex.ToString (), Add_HorizontalLaserObject(listIndex, c.GetComponent<AddHorizontalLaser> ()));
                         break;
                     case "AddVerticalLaser(Clone)":
-                        jsonString.Add (listIndex.ToString (), Add_VerticalLaserObject(listIndex, c.GetComponent<AddVerticalLaser> ()));
+                        gridJson.Add (listIndex.ToString (), Add_VerticalLaserObject(listIndex, c.GetComponent<AddVerticalLaser> ()));
                         break;
                     case "AddRedirectionBall(Clone)":
-                        jsonString.Add (listIndex.ToString (), Add_RedirectionObject(listIndex, c.GetComponent<AddRedirection> ()));
+                        gridJson.Add (listIndex.ToString (), Add_RedirectionObject(listIndex, c.GetComponent<AddRedirection> ()));
                         break;
                     case "AddSkull(Clone)":
-                        jsonString.Add (listIndex.ToString (), Add_SkullObject(listIndex, c.GetComponent<AddSkull> ()));
+                        gridJson.Add (listIndex.ToString (), Add_SkullObject(listIndex, c.GetComponent<AddSkull> ()));
                         break;
                     }
                 }
@@ -109,17 +109,17 @@ namespace WellaVik.BB{
                 PlayerPrefs.SetInt ("AddExtraLine_0", 0);
                 PlayerPrefs.SetFloat ("PlayerSavedPosition_0", playerPosX);
                 PlayerPrefs.SetInt ("SavedGameHighest", GameManager._obj.nTurn);
-                PlayerPrefs.SetString ("GridJSON", jsonString.ToString ());
+                PlayerPrefs.SetString ("GridJSON", gridJson.ToString ());
             } else if (Utility._obj.modeSelected == 1) {
                 PlayerPrefs.SetInt ("AddExtraLine_1", 0);
                 PlayerPrefs.SetFloat ("PlayerSavedPosition_1", playerPosX);
                 PlayerPrefs.SetInt ("SavedGameHighest_1", GameManager._obj.nTurn);
-                PlayerPrefs.SetString ("GridJSON_1", jsonString.ToString ());
+                PlayerPrefs.SetString ("GridJSON_1", gridJson.ToString ());
             } else if (Utility._obj.modeSelected == 2) {
                 PlayerPrefs.SetInt ("AddExtraLine_2", 0);
                 PlayerPrefs.SetFloat ("PlayerSavedPosition_2", playerPosX);
                 PlayerPrefs.SetInt ("SavedGameHighest_2", GameManager._obj.nTurn);
-                PlayerPrefs.SetString ("GridJSON_2", jsonString.ToString ());
+                PlayerPrefs.SetString ("GridJSON_2", gridJson.ToString ());
             }
         }
 
@@ -127,7 +127,7 @@ namespace WellaVik.BB{
         /// Returns the grid built by the most recent GridToJSON call.
         /// </summary>
         string JsonToCells(){
-            return jsonString.ToString ();
+            return gridJson.ToString ();
         }
 
         #region Serialize to Json

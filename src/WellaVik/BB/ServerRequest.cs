@@ -47,11 +47,11 @@ namespace WellaVik.BB{
         /// characters outside ASCII into '?'.
         /// </summary>
         IEnumerator UpdateName(){
-            JSONObject jsonString = new JSONObject();
-            jsonString.Add("uid", SystemInfo.deviceUniqueIdentifier);
-            jsonString.Add("pName", PlayerPrefs.GetString("m_pname"));
+            JSONObject requestBody = new JSONObject();
+            requestBody.Add("uid", SystemInfo.deviceUniqueIdentifier);
+            requestBody.Add("pName", PlayerPrefs.GetString("m_pname"));
 
-            byte[] pData = System.Text.Encoding.ASCII.GetBytes(jsonString.ToString());
+            byte[] pData = System.Text.Encoding.ASCII.GetBytes(requestBody.ToString());
 
             WWW request= new WWW(updateEntryLink, pData );
             yield return request;
@@ -68,11 +68,11 @@ namespace WellaVik.BB{
         }
 
         IEnumerator UpdateCoins(){
-            JSONObject jsonString = new JSONObject();
-            jsonString.Add("uid", SystemInfo.deviceUniqueIdentifier);
-            jsonString.Add("pCoins", Utils.GetCoins());
+            JSONObject requestBody = new JSONObject();
+            requestBody.Add("uid", SystemInfo.deviceUniqueIdentifier);
+            requestBody.Add("pCoins", Utils.GetCoins());
 
-            byte[] pData = System.Text.Encoding.ASCII.GetBytes(jsonString.ToString());
+            byte[] pData = System.Text.Encoding.ASCII.GetBytes(requestBody.ToString());
 
             WWW request= new WWW(updateEntryLink, pData );
             yield return request;
@@ -92,11 +92,11 @@ namespace WellaVik.BB{
         /// Sends the selected mode and reads only the first entry of the "topper" array.
         /// </summary>
         IEnumerator GetTopper(){
-            JSONObject jsonString = new JSONObject();
-            jsonString.Add("uid", SystemInfo.deviceUniqueIdentifier);
-            jsonString.Add("mode", Utility._obj.modeSelected);
+            JSONObject requestBody = new JSONObject();
+            requestBody.Add("uid", SystemInfo.deviceUniqueIdentifier);
+            requestBody.Add("mode", Utility._obj.modeSelected);
 
-            byte[] pData = System.Text.Encoding.ASCII.GetBytes(jsonString.ToString());
+            byte[] pData = System.Text.Encoding.ASCII.GetBytes(requestBody.ToString());
 
             WWW request= new WWW(updateEntryLink, pData );
             yield return request;
