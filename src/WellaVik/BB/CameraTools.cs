@@ -12,9 +12,9 @@ namespace WellaVik.BB
 						// 10-unit-high rect, with width set by the aspect.
 						float height = 2f * cam.orthographicSize;
 			
-						// 2. Working out the width:
+						// Working out the width:
 						float width = height * cam.aspect;
-						// 3. Create a rectangle that describes the screen area:
+						// Create a rectangle that describes the screen area:
 						return new Rect (cam.transform.position.x - (width / 2), cam.transform.position.y - (height / 2), width, height);
 
 
